@@ -5,8 +5,6 @@ using System.IO;
 using System.Data;
 using System.Data.SQLite;
 using Rebex.Net;
-using Rebex.Security.Certificates;
-using Rebex.Security.Cryptography;
 using System.Collections;
 
 namespace SFTPServer

@@ -5,7 +5,6 @@ using System.Net.NetworkInformation;
 using System.Threading;
 using System.Windows.Forms;
 using System.Net.Sockets;
-using Rebex.Security.Certificates;
 using Rebex.Net;
 using Mono.Nat;
 
