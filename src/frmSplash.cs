@@ -13,6 +13,8 @@ namespace SFTPServer
         {
             label1.Text = text;
             this.Update();
+            // Under Mono a window is painted only from the message queue, which is not running yet.
+            Application.DoEvents();
             System.Threading.Thread.Sleep(50);
         }
 
