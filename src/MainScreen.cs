@@ -93,6 +93,7 @@ namespace SFTPServer
 
             frmSftpServerUserAddEdit frmSftpServerUserAddEdit = new frmSftpServerUserAddEdit(RootPath, "");
             frmSftpServerUserAddEdit.ShowDialog();
+            frmSftpServerUserAddEdit.Dispose();
             this.populateUsers();
         }
 
@@ -109,6 +110,7 @@ namespace SFTPServer
 
                 frmSftpServerUserAddEdit frmSftpServerUserAddEdit = new frmSftpServerUserAddEdit(RootPath, SFTPUserID);
                 frmSftpServerUserAddEdit.ShowDialog();
+                frmSftpServerUserAddEdit.Dispose();
                 this.populateUsers();
             }
             catch

@@ -63,15 +63,27 @@ namespace SFTPServer
                  * Check if the application is already running.   If it is then message the user with an error.
                  * ********************************************************************************************/
                 string exeName = Process.GetCurrentProcess().MainModule.ModuleName;
-                // Counts processes with this executable's name, including the current one, so a
-                // count above 1 means another copy is running. A renamed copy is not detected, and
-                // any error skips the check.
-                string exeShortName = Path.GetFileNameWithoutExtension(exeName);
-
+                // Counts processes that have this executable loaded, including the current one, so a
+                // count above 1 means another copy is running. The executable is looked for among each
+                // process's modules, since Mono names every managed program after the runtime. A
+                // renamed copy is not detected, and a process whose modules cannot be read is passed over.
                 int iExeCount = 0;
-                foreach (Process thisProcess in Process.GetProcessesByName(exeShortName))
+                foreach (Process thisProcess in Process.GetProcesses())
                 {
-                    iExeCount += 1;
+                    try
+                    {
+                        foreach (ProcessModule thisModule in thisProcess.Modules)
+                        {
+                            if (thisModule.ModuleName == exeName)
+                            {
+                                iExeCount += 1;
+                                break;
+                            }
+                        }
+                    }
+                    catch
+                    {
+                    }
                 }
 
                 if (iExeCount > 1)
