@@ -8,7 +8,7 @@ namespace SFTPServer
 {
     /// <summary>
     /// Checks, maps and unmaps TCP ports on the router through UPnP (Mono.Nat). Every call finds
-    /// the router anew and gives up after tryFor tries of one second each.
+    /// the router anew, waiting one second for each of tryFor tries before it gives up.
     /// </summary>
     class UPNPManager
     {
@@ -67,27 +67,19 @@ namespace SFTPServer
 
         public bool openPort(int port, string description, int tryFor)
         {
-            INatDevice router = findRouter(tryFor);
-            if (router == null)
-            {
-                return false;
-            }
-
-            try
-            {
-                Mapping mapping = new Mapping(Protocol.Tcp, port, port);
-                mapping.Description = description;
-                router.CreatePortMap(mapping);
-                return true;
-            }
-            catch (Exception exp)
-            {
-                el.WriteError("Error: openPort: " + exp.Message);
-                return false;
-            }
+            return changePortMap(port, description, tryFor, true);
         }
 
         public bool closePort(int port, string description, int tryFor)
+        {
+            return changePortMap(port, description, tryFor, false);
+        }
+
+        /// <summary>
+        /// Creates or deletes the mapping of TCP port to the same port of this machine. False when
+        /// no router is found or the router refuses.
+        /// </summary>
+        private bool changePortMap(int port, string description, int tryFor, bool create)
         {
             INatDevice router = findRouter(tryFor);
             if (router == null)
@@ -99,12 +91,19 @@ namespace SFTPServer
             {
                 Mapping mapping = new Mapping(Protocol.Tcp, port, port);
                 mapping.Description = description;
-                router.DeletePortMap(mapping);
+                if (create)
+                {
+                    router.CreatePortMap(mapping);
+                }
+                else
+                {
+                    router.DeletePortMap(mapping);
+                }
                 return true;
             }
             catch (Exception exp)
             {
-                el.WriteError("Error: closePort: " + exp.Message);
+                el.WriteError("Error: " + (create ? "openPort" : "closePort") + ": " + exp.Message);
                 return false;
             }
         }

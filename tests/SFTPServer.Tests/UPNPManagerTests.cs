@@ -16,6 +16,7 @@ namespace SFTPServer.Tests
                 Assert.Equal("Port 2022 mapped to \"Test mapping\".", upnp.checkPort(2022, 1));
                 Assert.True(upnp.closePort(2022, "Test mapping", 1));
                 Assert.Equal("Port 2022 not mapped.", upnp.checkPort(2022, 1));
+                Assert.False(upnp.closePort(2022, "Test mapping", 1));
             }
         }
     }
