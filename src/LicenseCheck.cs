@@ -46,7 +46,8 @@ namespace SFTPServer
                 el.WriteError("License: The license key is not valid.");
                 return false;
             }
-            if (parts[0] != gf.GetMacAddress())
+            // A machine with no active Ethernet adapter has an empty MAC address, which no key matches.
+            if (parts[0] == "" || parts[0] != gf.GetMacAddress())
             {
                 el.WriteError("License: The license key is for another machine.");
                 return false;
