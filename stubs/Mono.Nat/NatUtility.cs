@@ -1,6 +1,6 @@
 // Stand-in for the Mono.Nat library and the UPnP router it talks to, which are not here. It holds
 // only the members that SFTPServer's UPNPManager calls. Discovery finds one router at once; that
-// router keeps a real table of TCP/UDP port mappings in memory for the life of the process, and
+// router keeps a real table of TCP port mappings in memory for the life of the process, and
 // its external address is this machine's own address. It sends no UPnP traffic.
 using System;
 using System.Collections.Generic;
@@ -13,8 +13,7 @@ namespace Mono.Nat
 {
     public enum Protocol
     {
-        Tcp,
-        Udp
+        Tcp
     }
 
     public class Mapping
