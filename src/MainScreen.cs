@@ -36,7 +36,7 @@ namespace SFTPServer
 
         /// <summary>
         /// Puts the form back to its saved location and hides the tray icon while the window is
-        /// shown. Starts the port check and the address lookup on background threads, then fills
+        /// shown. Starts the address lookup and the port check on background threads, then fills
         /// the user list.
         /// </summary>
         private void MainScreen_Load(object sender, EventArgs e)
@@ -45,8 +45,8 @@ namespace SFTPServer
             notifyIcon1.Visible = false;
             txtRootPath.Text = ep.getParameter("SFTPServerRootPath");
             txtPort.Text = ep.getParameter("SFTPServerPort");
-            checkPort();
             this.updateConnectionList();
+            checkPort();
             this.populateUsers();
             btnStartStop.Text = "Start SFTP Server";
             btnStartStop.BackColor = Color.Lavender;

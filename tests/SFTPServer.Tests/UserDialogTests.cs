@@ -9,7 +9,7 @@ namespace SFTPServer.Tests
 {
     public class UserDialogTests
     {
-        private static Control find(Form form, string name)
+        internal static Control find(Form form, string name)
         {
             return form.Controls.Find(name, true)[0];
         }
