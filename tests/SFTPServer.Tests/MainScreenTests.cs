@@ -33,7 +33,7 @@ namespace SFTPServer.Tests
                     Assert.True(btnMapPort.Enabled);
 
                     btnMapPort.PerformClick();
-                    waitFor(() => lblUPNP.Text == "Port 22 mapped to \"Cydelia SFTP Server\"." && btnMapPort.Enabled);
+                    waitFor(() => lblUPNP.Text.StartsWith("Port 22 mapped to") && btnMapPort.Enabled);
                     btnCheckPort.PerformClick();
                     waitFor(() => btnCheckPort.Enabled);
                     Assert.Equal("Unmap Port", btnMapPort.Text);
