@@ -6,6 +6,7 @@ using System.Data;
 using System.Data.SQLite;
 using Rebex.Net;
 using System.Collections;
+using System.Threading;
 
 namespace SFTPServer
 {
@@ -23,6 +24,9 @@ namespace SFTPServer
         string DBPassword = "";
         string DBTrusted = "";
         string DBConnectionString = "";
+
+        // A connection that fails is tried again at most this many times, a second apart
+        const int MaxRetries = 3;
 
         public DatabaseConnection()
         {
@@ -67,6 +71,18 @@ namespace SFTPServer
             }
 
             return ConnectionString.Replace(";password=" + DBPassword + ";", ";password=*****;");
+        }
+
+        // Waits a second before a retry; false once the retries are used up
+        private bool waitToRetry(int Retry)
+        {
+            if (Retry >= MaxRetries)
+            {
+                return false;
+            }
+
+            Thread.Sleep(1000);
+            return true;
         }
 
         // Function to check if DB can be accessed OK       
@@ -131,7 +147,7 @@ namespace SFTPServer
 
 
         // Write things to DB
-        public void WriteToDB(string SQL)
+        public void WriteToDB(string SQL, int Retry = 0)
         {
             if (DBType == "SQLite")
             {
@@ -170,8 +186,11 @@ namespace SFTPServer
                 catch (Exception exp)
                 {
                     el.WriteError("Error: WriteToDB: " + exp.Message.ToString());
-                    el.WriteError("Error: WriteToDB: Retrying write to DB.");
-                    WriteToDB(SQL);
+                    if (waitToRetry(Retry))
+                    {
+                        el.WriteError("Error: WriteToDB: Retrying write to DB.");
+                        WriteToDB(SQL, Retry + 1);
+                    }
                 }
             }
             else
@@ -199,21 +218,24 @@ namespace SFTPServer
                 catch (Exception exp)
                 {
                     el.WriteError("Error: " + exp.Message.ToString());
-                    el.WriteError("Error: Retrying write to DB.");
-                    WriteToDB(SQL);
+                    if (waitToRetry(Retry))
+                    {
+                        el.WriteError("Error: Retrying write to DB.");
+                        WriteToDB(SQL, Retry + 1);
+                    }
                 }
             }
         }
 
 
         // Write multiple queries to DB
-        public void WriteQueriesToDB(ArrayList Queries)
+        public void WriteQueriesToDB(ArrayList Queries, int Retry = 0)
         {
             if (DBType == "SQLite")
             {
+                SQLiteConnection sql_con = new SQLiteConnection("Data Source=" + DBFile);
                 try
                 {
-                    SQLiteConnection sql_con = new SQLiteConnection("Data Source=" + DBFile);
                     sql_con.Open();
 
                     SQLiteCommand myCommand = sql_con.CreateCommand();
@@ -245,18 +267,26 @@ namespace SFTPServer
                 catch (Exception exp)
                 {
                     gf.UnlockDB();
+                    sql_con.Close();
 
                     el.WriteError("Error: WriteQueriesToDB: " + exp.Message.ToString());
-                    el.WriteError("Error: WriteQueriesToDB: Retrying write queries to DB");
-                    WriteQueriesToDB(Queries);
+                    if (waitToRetry(Retry))
+                    {
+                        el.WriteError("Error: WriteQueriesToDB: Retrying write queries to DB");
+                        WriteQueriesToDB(Queries, Retry + 1);
+                    }
                 }
             }
             else
             {
                 int Counter = 0;
+                // Queries read so far, and those of them already committed, so that a retry
+                // writes only the queries after the last commit
+                int Position = 0;
+                int Committed = 0;
+                SqlConnection connection = new SqlConnection(DBConnectionString);
                 try
                 {
-                    SqlConnection connection = new SqlConnection(DBConnectionString);
                     connection.Open();
 
                     SqlCommand MyCommand = new SqlCommand("", connection);
@@ -266,6 +296,7 @@ namespace SFTPServer
 
                     foreach (string SQL in Queries)
                     {
+                        Position++;
                         try
                         {	
                             MyCommand.CommandText = SQL;
@@ -275,6 +306,7 @@ namespace SFTPServer
                             if (Counter > 1000)
                             {
                                 transaction.Commit();
+                                Committed = Position;
                                 transaction = connection.BeginTransaction();
                                 MyCommand.Transaction = transaction; 
                                 Counter = 0;
@@ -294,16 +326,20 @@ namespace SFTPServer
                 }
                 catch (Exception exp)
                 {
+                    connection.Close();
                     el.WriteError("Error: WriteQueriesToDB: " + exp.Message.ToString());
-                    el.WriteError("Error: WriteQueriesToDB: Retrying write queries to DB");
-                    WriteQueriesToDB(Queries);
+                    if (waitToRetry(Retry))
+                    {
+                        el.WriteError("Error: WriteQueriesToDB: Retrying write queries to DB");
+                        WriteQueriesToDB(Queries.GetRange(Committed, Queries.Count - Committed), Retry + 1);
+                    }
                 }
             }
         }
 
 
         // Read things from the DB
-        public DataTable ReadFromDB(string SQL)
+        public DataTable ReadFromDB(string SQL, int Retry = 0)
         {
             if (DBType == "SQLite")
             {
@@ -334,6 +370,7 @@ namespace SFTPServer
                             gf.UnlockDB();
                             el.WriteError("Error: ReadFromDB: " + exp.Message.ToString());
                             el.WriteError("Error: ReadFromDB: DB Locked. Retrying read from DB for SQL \"" + SQL + "\"");
+                            sql_con.Close();
                             return ReadFromDB(SQL);
                         }
                         else
@@ -352,8 +389,12 @@ namespace SFTPServer
                 {
                     gf.UnlockDB();
                     el.WriteError("Error: ReadFromDB: " + exp.Message.ToString());
-                    el.WriteError("Error: ReadFromDB: Retrying read from DB for SQL \"" + SQL + "\"");
-                    return ReadFromDB(SQL);
+                    if (waitToRetry(Retry))
+                    {
+                        el.WriteError("Error: ReadFromDB: Retrying read from DB for SQL \"" + SQL + "\"");
+                        return ReadFromDB(SQL, Retry + 1);
+                    }
+                    return new DataTable();
                 }
             }
             else
@@ -388,15 +429,19 @@ namespace SFTPServer
                 catch (Exception exp)
                 {
                     el.WriteError("Error: ReadFromDB: " + exp.Message.ToString());
-                    el.WriteError("Error: ReadFromDB: Retrying read from DB for SQL \"" + SQL + "\"");
-                    return ReadFromDB(SQL);
+                    if (waitToRetry(Retry))
+                    {
+                        el.WriteError("Error: ReadFromDB: Retrying read from DB for SQL \"" + SQL + "\"");
+                        return ReadFromDB(SQL, Retry + 1);
+                    }
+                    return mytable;
                 }
             }
         }
 
 
         // Read a value from the DB
-        public string ReadValueFromDB(string SQL)
+        public string ReadValueFromDB(string SQL, int Retry = 0)
         {
             if (DBType == "SQLite")
             {
@@ -423,6 +468,7 @@ namespace SFTPServer
                             gf.UnlockDB();
                             el.WriteError("Error: ReadValueFromDB: " + exp.Message.ToString());
                             el.WriteError("Error: ReadValueFromDB: DB Locked. Retrying read value SQL to DB: \"" + SQL + "\"");
+                            sql_con.Close();
                             return ReadValueFromDB(SQL);
                         }
                         else
@@ -444,8 +490,11 @@ namespace SFTPServer
                 {
                     gf.UnlockDB();
                     el.WriteError("Error: ReadValueFromDB: " + exp.Message.ToString());
-                    el.WriteError("Error: ReadValueFromDB: Retrying read value from DB for SQL \"" + SQL + "\"");
-                    return ReadValueFromDB(SQL);
+                    if (waitToRetry(Retry))
+                    {
+                        el.WriteError("Error: ReadValueFromDB: Retrying read value from DB for SQL \"" + SQL + "\"");
+                        return ReadValueFromDB(SQL, Retry + 1);
+                    }
                 }
             }
             else
@@ -480,8 +529,11 @@ namespace SFTPServer
                 catch (Exception exp)
                 {
                     el.WriteError("Error: ReadValueFromDB: " + exp.Message.ToString());
-                    el.WriteError("Error: ReadValueFromDB: Retrying read value from DB for SQL \"" + SQL + "\"");
-                    return ReadValueFromDB(SQL);
+                    if (waitToRetry(Retry))
+                    {
+                        el.WriteError("Error: ReadValueFromDB: Retrying read value from DB for SQL \"" + SQL + "\"");
+                        return ReadValueFromDB(SQL, Retry + 1);
+                    }
                 }
             }
 
@@ -496,7 +548,6 @@ namespace SFTPServer
             if (DBType == "SQLite")
             {
                 SQLiteConnection sql_con = new SQLiteConnection("Data Source=" + DBFile);
-                sql_con.Open();
 
                 SQLiteCommand myCommand = new SQLiteCommand(sql_con);
                 myCommand.CommandText = SQL;
@@ -504,6 +555,7 @@ namespace SFTPServer
 
                 try
                 {
+                    sql_con.Open();
                     gf.LockDB();
                     myCommand.ExecuteScalar();
                     gf.UnlockDB();
@@ -540,6 +592,7 @@ namespace SFTPServer
                 {
                     el.WriteError("Error: CheckQuery: " + exp.Message.ToString());
                     el.WriteError("Error: CheckQuery: Could not execute SQL \"" + SQL + "\"");
+                    sql_con.Close();
 
                     ReturnValue = false;
                 }
@@ -583,6 +636,7 @@ namespace SFTPServer
             }
             catch (Exception exp)
             {
+                connection.Close();
                 el.WriteError("Error: GetResultsFromSQLDB: " + exp.Message.ToString());
                 el.WriteError("Error: GetResultsFromSQLDB: Could not execute SQL \"" + SQL + "\" using connection string \"" + HideConnectionPassword(ConnectionString, DBPassword) + "\"");
                 el.WriteStepLog(StepLogFile, "Error is " + exp.Message.ToString(), WriteToLog);
@@ -624,6 +678,7 @@ namespace SFTPServer
             }
             catch (Exception exp)
             {
+                connection.Close();
                 el.WriteError("Error: InsertIntoSQLDB: " + exp.Message.ToString());
                 el.WriteError("Error: InsertIntoSQLDB: Could not execute SQL \"" + SQL + "\" using connection string \"" + HideConnectionPassword(ConnectionString, DBPassword) + "\"");
                 el.WriteStepLog(StepLogFile, "Error is " + exp.Message.ToString(), WriteToLog);
@@ -652,11 +707,12 @@ namespace SFTPServer
             el.WriteStepLog(StepLogFile, "Using connection string \"" + HideConnectionPassword(ConnectionString, DBPassword) + "\".", WriteToLog);
 
             SqlConnection MyConnection = new SqlConnection(ConnectionString);
-            MyConnection.Open();
-            SqlTransaction MyTransaction = MyConnection.BeginTransaction();
 
             try
             {
+                MyConnection.Open();
+                SqlTransaction MyTransaction = MyConnection.BeginTransaction();
+
                 foreach (string SQL in SQLStatements)
                 {
                     SqlCommand MyCommand = new SqlCommand(SQL, MyConnection);
@@ -696,9 +752,10 @@ namespace SFTPServer
 
             el.WriteStepLog(StepLogFile, "Using connection string \"" + HideConnectionPassword(ConnectionString, DBPassword) + "\".", WriteToLog);
 
+            SqlConnection connection = new SqlConnection(ConnectionString);
+
             try
             {
-                SqlConnection connection = new SqlConnection(ConnectionString);
                 connection.Open();
 
                 SqlCommand myCommand = new SqlCommand(SQL, connection);
@@ -716,6 +773,7 @@ namespace SFTPServer
             }
             catch (Exception exp)
             {
+                connection.Close();
                 el.WriteError("Error: ReadValueFromSQLDB: " + exp.Message.ToString());
                 el.WriteError("Error: ReadValueFromSQLDB: Could not execute SQL \"" + SQL + "\" using connection string \"" + HideConnectionPassword(ConnectionString, DBPassword) + "\"");
                 el.WriteStepLog(StepLogFile, "Error is " + exp.Message.ToString(), WriteToLog);

@@ -57,13 +57,18 @@ namespace SFTPServer
             string ID = "";
 
             string SQLStmt = "SELECT ProcessorId FROM Win32_Processor";
-            System.Management.ManagementObjectSearcher Query1 = new System.Management.ManagementObjectSearcher(SQLStmt);
-            System.Management.ManagementObjectCollection Result1 = Query1.Get();
-            // With more than one processor row the last ProcessorId read is returned; an empty
-            // string if the query yields no rows.
-            foreach (System.Management.ManagementObject MO in Result1)
+            using (System.Management.ManagementObjectSearcher Query1 = new System.Management.ManagementObjectSearcher(SQLStmt))
+            using (System.Management.ManagementObjectCollection Result1 = Query1.Get())
             {
-                ID = (string)MO["ProcessorId"];
+                // With more than one processor row the last ProcessorId read is returned; an empty
+                // string if the query yields no rows.
+                foreach (System.Management.ManagementObject MO in Result1)
+                {
+                    using (MO)
+                    {
+                        ID = (string)MO["ProcessorId"];
+                    }
+                }
             }
             return ID;
         }
@@ -581,8 +586,8 @@ namespace SFTPServer
         }
 
         /// <summary>
-        /// Adds the local-to-UTC offset to dateTime and subtracts the epoch converted to local
-        /// time. The result is in seconds and overflows Int32 after January 2038.
+        /// Adds the local-to-UTC offset to dateTime and subtracts the UTC epoch. The result is in
+        /// seconds and overflows Int32 after January 2038.
         /// </summary>
         internal int DateTimeToUnix(DateTime dateTime)
         {
@@ -594,7 +599,7 @@ namespace SFTPServer
             dateTime = dateTime.Add(ts);
             // Convert.ToInt32 rounds fractional seconds to the nearest whole second instead of
             // truncating.
-            return Convert.ToInt32((dateTime - new DateTime(1970, 1, 1).ToLocalTime()).TotalSeconds);
+            return Convert.ToInt32((dateTime - new DateTime(1970, 1, 1)).TotalSeconds);
         }
 
         internal int UnixTime()
@@ -606,7 +611,7 @@ namespace SFTPServer
             TimeSpan ts = utcDateTime - loctalDateTime;
             DateTime now = DateTime.Now;
             now = now.Add(ts);
-            return Convert.ToInt32((now - new DateTime(1970, 1, 1).ToLocalTime()).TotalSeconds);
+            return Convert.ToInt32((now - new DateTime(1970, 1, 1)).TotalSeconds);
         }
 
         internal DateTime UnixToDateTime(int unixTimeStamp)

@@ -157,8 +157,8 @@ namespace SFTPServer
         }
 
         /// <summary>
-        /// Runs off the UI thread. Any failure, including a non-numeric port, is swallowed, and
-        /// then the check button is never re-enabled.
+        /// Runs off the UI thread. Any failure, including a non-numeric port, is shown in the label
+        /// and re-enables the check button, unless the form is gone.
         /// </summary>
         private void checkPortThread()
         {
@@ -166,7 +166,7 @@ namespace SFTPServer
 
             try
             {
-                port = Convert.ToInt32(txtPort.Text);
+                port = Convert.ToInt32((string)this.Invoke(new Func<string>(() => txtPort.Text)));
                 string portMappedResult = upnp.checkPort(port, tryFor);
 
                 this.Invoke(new MethodInvoker(() =>
@@ -177,10 +177,10 @@ namespace SFTPServer
                     // description allows unmapping. Anything else, such as a mapping owned by
                     // another program, leaves the button disabled.
                     string strPortNotMapped = " not mapped.";
-                    // A result shorter than the suffix gives a negative start, so Substring throws
-                    // inside the Invoke.
+                    // A result shorter than the suffix gives a negative start and does not allow
+                    // mapping.
                     Int32 startAt = portMappedResult.Length - strPortNotMapped.Length;
-                    if (portMappedResult.Substring(startAt, strPortNotMapped.Length) == strPortNotMapped)
+                    if (startAt >= 0 && portMappedResult.Substring(startAt, strPortNotMapped.Length) == strPortNotMapped)
                     {
                         btnMapPort.Enabled = true;
                         btnMapPort.Text = "Map Port";
@@ -200,7 +200,16 @@ namespace SFTPServer
                 }));
             }
             catch
-            { }
+            {
+                if (!this.IsDisposed)
+                {
+                    this.Invoke(new MethodInvoker(() =>
+                    {
+                        lblUPNP.Text = "Unable to check port " + txtPort.Text + " on your router.";
+                        btnCheckPort.Enabled = true;
+                    }));
+                }
+            }
         }
 
         /// <summary>
@@ -242,16 +251,29 @@ namespace SFTPServer
                 }));
             }
             catch
-            { }
+            {
+                if (!this.IsDisposed)
+                {
+                    this.Invoke(new MethodInvoker(() =>
+                    {
+                        lblConnections.Text = Environment.NewLine + "Unable to get IP Address." + Environment.NewLine;
+                    }));
+                }
+            }
         }
 
         /// <summary>
         /// The action follows the button caption set by checkPortThread, mapPort and unMapPort. A
-        /// non-numeric port throws here, on the UI thread, before any thread starts.
+        /// non-numeric port is refused with a message before any thread starts.
         /// </summary>
         private void btnMapPort_Click(object sender, EventArgs e)
         {
-            int port = Convert.ToInt32(txtPort.Text);
+            int port;
+            if (!Int32.TryParse(txtPort.Text, out port))
+            {
+                MessageBox.Show("Port must be numeric.", this.Text);
+                return;
+            }
             if (btnMapPort.Text == "Map Port")
             {
                 Thread MyThread = new Thread(() => 
@@ -363,7 +385,7 @@ namespace SFTPServer
                 btnStartStop.Text = "Start SFTP Server";
                 this.gbConfig.Enabled = true;
                 this.gbUsers.Enabled = true;
-                // Dispose is called instead of Close, because FormClosing cancels every close.
+                // Dispose is called instead of Close, because FormClosing cancels a close by the user.
                 this.Dispose();
             }
             else
@@ -428,11 +450,15 @@ namespace SFTPServer
         }
 
         /// <summary>
-        /// Every close request, including the title-bar X, only hides the form to the tray. Only
-        /// the Exit button's Dispose actually ends the form.
+        /// A close by the user, such as the title-bar X, only hides the form to the tray; other
+        /// closes, such as a Windows logoff or shutdown, go ahead.
         /// </summary>
         private void MainScreen_FormClosing(object sender, FormClosingEventArgs e)
         {
+            if (e.CloseReason != CloseReason.UserClosing)
+            {
+                return;
+            }
             notifyIcon1.Visible = true;
             this.Visible = false;
             e.Cancel = true;
