@@ -43,8 +43,8 @@ namespace SFTPServer
             this.lblConnections = new System.Windows.Forms.Label();
             this.btnStartStop = new System.Windows.Forms.Button();
             this.gbUsers = new System.Windows.Forms.GroupBox();
-            this.btnAddAlert = new System.Windows.Forms.Button();
-            this.btnDeleteAlert = new System.Windows.Forms.Button();
+            this.btnAddUser = new System.Windows.Forms.Button();
+            this.btnDeleteUser = new System.Windows.Forms.Button();
             this.lvUsers = new System.Windows.Forms.ListView();
             this.columnHeader1 = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
             this.columnHeader4 = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
@@ -180,8 +180,8 @@ namespace SFTPServer
             // 
             // gbUsers
             // 
-            this.gbUsers.Controls.Add(this.btnAddAlert);
-            this.gbUsers.Controls.Add(this.btnDeleteAlert);
+            this.gbUsers.Controls.Add(this.btnAddUser);
+            this.gbUsers.Controls.Add(this.btnDeleteUser);
             this.gbUsers.Controls.Add(this.lvUsers);
             this.gbUsers.Location = new System.Drawing.Point(12, 115);
             this.gbUsers.Name = "gbUsers";
@@ -190,27 +190,27 @@ namespace SFTPServer
             this.gbUsers.TabStop = false;
             this.gbUsers.Text = "Users";
             // 
-            // btnAddAlert
+            // btnAddUser
             // 
-            this.btnAddAlert.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnAddAlert.Location = new System.Drawing.Point(436, 18);
-            this.btnAddAlert.Name = "btnAddAlert";
-            this.btnAddAlert.Size = new System.Drawing.Size(33, 34);
-            this.btnAddAlert.TabIndex = 4;
-            this.btnAddAlert.Text = "+";
-            this.btnAddAlert.UseVisualStyleBackColor = true;
-            this.btnAddAlert.Click += new System.EventHandler(this.btnAddAlert_Click);
+            this.btnAddUser.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnAddUser.Location = new System.Drawing.Point(436, 18);
+            this.btnAddUser.Name = "btnAddUser";
+            this.btnAddUser.Size = new System.Drawing.Size(33, 34);
+            this.btnAddUser.TabIndex = 4;
+            this.btnAddUser.Text = "+";
+            this.btnAddUser.UseVisualStyleBackColor = true;
+            this.btnAddUser.Click += new System.EventHandler(this.btnAddUser_Click);
             // 
-            // btnDeleteAlert
+            // btnDeleteUser
             // 
-            this.btnDeleteAlert.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.btnDeleteAlert.Location = new System.Drawing.Point(436, 59);
-            this.btnDeleteAlert.Name = "btnDeleteAlert";
-            this.btnDeleteAlert.Size = new System.Drawing.Size(33, 34);
-            this.btnDeleteAlert.TabIndex = 5;
-            this.btnDeleteAlert.Text = "-";
-            this.btnDeleteAlert.UseVisualStyleBackColor = true;
-            this.btnDeleteAlert.Click += new System.EventHandler(this.btnDeleteAlert_Click);
+            this.btnDeleteUser.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.btnDeleteUser.Location = new System.Drawing.Point(436, 59);
+            this.btnDeleteUser.Name = "btnDeleteUser";
+            this.btnDeleteUser.Size = new System.Drawing.Size(33, 34);
+            this.btnDeleteUser.TabIndex = 5;
+            this.btnDeleteUser.Text = "-";
+            this.btnDeleteUser.UseVisualStyleBackColor = true;
+            this.btnDeleteUser.Click += new System.EventHandler(this.btnDeleteUser_Click);
             // 
             // lvUsers
             // 
@@ -299,8 +299,8 @@ namespace SFTPServer
         private System.Windows.Forms.ListView lvUsers;
         private System.Windows.Forms.ColumnHeader columnHeader1;
         private System.Windows.Forms.Button btnCheckPort;
-        private System.Windows.Forms.Button btnAddAlert;
-        private System.Windows.Forms.Button btnDeleteAlert;
+        private System.Windows.Forms.Button btnAddUser;
+        private System.Windows.Forms.Button btnDeleteUser;
         private System.Windows.Forms.ColumnHeader columnHeader3;
         private System.Windows.Forms.ColumnHeader columnHeader4;
         private System.Windows.Forms.NotifyIcon notifyIcon1;

@@ -87,7 +87,7 @@ namespace SFTPServer
         /// An empty user ID opens the dialog in add mode. The list is reloaded after the modal
         /// dialog closes, so it picks up any change.
         /// </summary>
-        private void btnAddAlert_Click(object sender, EventArgs e)
+        private void btnAddUser_Click(object sender, EventArgs e)
         {
             string RootPath = txtRootPath.Text;
 
@@ -121,7 +121,7 @@ namespace SFTPServer
         /// The user row is deleted at once, with no confirmation. An empty selection throws and is
         /// swallowed, as in the double-click handler.
         /// </summary>
-        private void btnDeleteAlert_Click(object sender, EventArgs e)
+        private void btnDeleteUser_Click(object sender, EventArgs e)
         {
             try
             {
