@@ -57,12 +57,12 @@ namespace SFTPServer
             string ID = "";
 
             string SQLStmt = "SELECT ProcessorId FROM Win32_Processor";
-            using (System.Management.ManagementObjectSearcher Query1 = new System.Management.ManagementObjectSearcher(SQLStmt))
-            using (System.Management.ManagementObjectCollection Result1 = Query1.Get())
+            using (System.Management.ManagementObjectSearcher Searcher = new System.Management.ManagementObjectSearcher(SQLStmt))
+            using (System.Management.ManagementObjectCollection Results = Searcher.Get())
             {
                 // With more than one processor row the last ProcessorId read is returned; an empty
                 // string if the query yields no rows.
-                foreach (System.Management.ManagementObject MO in Result1)
+                foreach (System.Management.ManagementObject MO in Results)
                 {
                     using (MO)
                     {
@@ -591,11 +591,9 @@ namespace SFTPServer
         /// </summary>
         internal int DateTimeToUnix(DateTime dateTime)
         {
-            DateTime utcDateTime = new DateTime();
-            utcDateTime = DateTime.UtcNow;
-            DateTime loctalDateTime = new DateTime();
-            loctalDateTime = DateTime.Now;
-            TimeSpan ts = utcDateTime - loctalDateTime;
+            DateTime utcDateTime = DateTime.UtcNow;
+            DateTime localDateTime = DateTime.Now;
+            TimeSpan ts = utcDateTime - localDateTime;
             dateTime = dateTime.Add(ts);
             // Convert.ToInt32 rounds fractional seconds to the nearest whole second instead of
             // truncating.
@@ -604,11 +602,9 @@ namespace SFTPServer
 
         internal int UnixTime()
         {
-            DateTime utcDateTime = new DateTime();
-            utcDateTime = DateTime.UtcNow;
-            DateTime loctalDateTime = new DateTime();
-            loctalDateTime = DateTime.Now;
-            TimeSpan ts = utcDateTime - loctalDateTime;
+            DateTime utcDateTime = DateTime.UtcNow;
+            DateTime localDateTime = DateTime.Now;
+            TimeSpan ts = utcDateTime - localDateTime;
             DateTime now = DateTime.Now;
             now = now.Add(ts);
             return Convert.ToInt32((now - new DateTime(1970, 1, 1)).TotalSeconds);
