@@ -761,8 +761,7 @@ namespace SFTPServer
                 SqlCommand myCommand = new SqlCommand(SQL, connection);
                 myCommand.CommandTimeout = 0;
 
-                object ReturnObject = null;
-                ReturnObject = myCommand.ExecuteScalar();
+                object ReturnObject = myCommand.ExecuteScalar();
 
                 connection.Close();
 

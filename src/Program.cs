@@ -107,10 +107,8 @@ namespace SFTPServer
             EnvironmentParameters ep = new EnvironmentParameters();
             splashScreen.updateText("Created environment parameters");
 
-            string releaseDate = "";
-            string appName = "";
-            releaseDate = "December 2016 (v1.0.0.0)";
-            appName = "SFTPServer";
+            string releaseDate = "December 2016 (v1.0.0.0)";
+            string appName = "SFTPServer";
 
             int start = releaseDate.IndexOf("(v") + 2;
             int end = releaseDate.IndexOf(")");
